@@ -13,14 +13,16 @@ public class RuleTests
     [Fact]
     public void CsvParserSkipsCommentsAndBlankLinesPadsShortRowsAndTrimsCells()
     {
-        var grid = CsvParser.Parse("# a comment\n\nRoad, Wall ,Exit3\r\n Entry\n  \n");
+        var grid = CsvParser.Parse("# a comment\n\nRoad, Wall ,Exit3\r\n Entry\n  \n,,Water,\n");
 
         Assert.Equal(3, grid.GetLength(0));
-        Assert.Equal(2, grid.GetLength(1));
+        Assert.Equal(3, grid.GetLength(1));
         Assert.Equal("Wall", grid[1, 0]);
         Assert.Equal("Exit3", grid[2, 0]);
         Assert.Equal("Entry", grid[0, 1]);
         Assert.Equal("", grid[2, 1]);
+        Assert.Equal("", grid[0, 2]);
+        Assert.Equal("Water", grid[2, 2]);
     }
 
     [Fact]

@@ -14,7 +14,7 @@ using UnityEngine;
             {
                 continue;
             }
-            line = line.Trim(',');
+            line = line.TrimEnd(',');
             var split = line.Split(',');
             longestRow = Mathf.Max(longestRow, split.Length);
             rows.Add(split);

@@ -100,6 +100,7 @@ public class GameManager : MonoBehaviour
             map.ForceDeactivated(activeForce);
         }
         map.ForceActivated(force);
+        activeForce = force;
         forcePanel.ButtonClicked(force);
 		MusicManager.instance.PlayForceMusic (force);
 
