@@ -206,6 +206,12 @@ public class JobTests
         Assert.Equal(new[] { "LevelFailed" }, Panels());
         Assert.Equal("0/1", Safe);
         Assert.Equal("1", Alive);
+
+        Escape(); // Esc on the result screen neither pauses nor lets the good pilgrim walk on to the temple
+        Escape();
+        Run(11);
+        Assert.Equal(new[] { "LevelFailed" }, Panels());
+        Assert.Equal("0/1", Safe);
     }
 
     [Fact]

@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && levelUI.activeInHierarchy)
         {
             PauseGame(!menuPause.activeInHierarchy);
         }
