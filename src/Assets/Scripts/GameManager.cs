@@ -87,7 +87,7 @@ public class GameManager : MonoBehaviour
 
     public void StartGame()
     {
-		InitilaizeLevel();
+		InitializeLevel();
     }
 
 
@@ -119,7 +119,7 @@ public class GameManager : MonoBehaviour
 
 
 
-    public void InitilaizeLevel()
+    public void InitializeLevel()
     {
         mainMenu.SetActive(false);
 
@@ -144,13 +144,13 @@ public class GameManager : MonoBehaviour
 
     public void ResetLevel()
     {
-        InitilaizeLevel();
+        InitializeLevel();
     }
 
     public void NextLevel()
     {
         level++;
-        InitilaizeLevel();
+        InitializeLevel();
     }
 
     void ClearLevel()
@@ -190,7 +190,7 @@ public class GameManager : MonoBehaviour
         menuPause.SetActive(toPause);
     }
 
-    public void LevelSuccesseded()
+    public void LevelSucceeded()
     {
         buttonEffectAudio.Stop();
         MusicManager.instance.PlaySuccessMusic();

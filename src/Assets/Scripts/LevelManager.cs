@@ -241,7 +241,7 @@ public class LevelManager : MonoBehaviour
         if (savePilgrims >= goalSafePilgrims)
         {
             Debug.Log("Level Finished. YAY");
-            GameManager.Instance.LevelSuccesseded();
+            GameManager.Instance.LevelSucceeded();
 
         }
         else if(aliveGoodPilgrims + savePilgrims < goalSafePilgrims)
