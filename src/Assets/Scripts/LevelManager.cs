@@ -35,9 +35,9 @@ public class LevelManager : MonoBehaviour
     int totalPilgrims = 0;
     int goodPilgrims = 0;
     int badPilgrims = 0;
-    int savePilgrims = 0;
+    int savedPilgrims = 0;
     int killedGoodPilgrims = 0;
-    int SpawnedPilgrims = 0;
+    int spawnedPilgrims = 0;
     public int goalSafePilgrims;
 
 
@@ -66,19 +66,19 @@ public class LevelManager : MonoBehaviour
 
         int numColumns = levelGrid.GetLength(0);
         int numRows = levelGrid.GetLength(1);
-        int maxExHs = 0;
+        int otherExitGoal = 0;
         Tile[,] tileMatrix = new Tile[numColumns, numRows];
         
         for (int i = 0; i < entryGrid.GetLength(1); i++)
         {
             int column = int.Parse(entryGrid[0, i]);
             int row = int.Parse(entryGrid[1, i]);
-            int amo = int.Parse(entryGrid[4, i]);
+            int amount = int.Parse(entryGrid[4, i]);
             bool good = entryGrid[6, i] == "1";
-            spawnEntryPoints.Add(new SpawnEntry(int.Parse(entryGrid[2, i]), new Vector2(column, row), float.Parse(entryGrid[3, i]), amo, float.Parse(entryGrid[5, i]), good));
-            totalPilgrims += amo;
-            goodPilgrims += (good ? amo : 0);
-            badPilgrims += (!good ? amo : 0);
+            spawnEntryPoints.Add(new SpawnEntry(int.Parse(entryGrid[2, i]), new Vector2(column, row), float.Parse(entryGrid[3, i]), amount, float.Parse(entryGrid[5, i]), good));
+            totalPilgrims += amount;
+            goodPilgrims += (good ? amount : 0);
+            badPilgrims += (!good ? amount : 0);
         }
 
         for (int column = 0; column < numColumns; column++)
@@ -90,7 +90,7 @@ public class LevelManager : MonoBehaviour
                 {
                     if (goalSafePilgrims == 0)
                     {
-                        if (int.TryParse(levelGrid[column, row].Substring(4), out goalSafePilgrims))
+                        if (int.TryParse(levelGrid[column, row].Substring(ExitTile.Length), out goalSafePilgrims))
                         {
                             Debug.Log("Goal: " + goalSafePilgrims);
                             levelGrid[column, row] = ExitTile;
@@ -100,7 +100,7 @@ public class LevelManager : MonoBehaviour
                             goalSafePilgrims = totalPilgrims;
                         }
                     }
-                    else if(int.TryParse(levelGrid[column, row].Substring(4), out maxExHs)) {
+                    else if(int.TryParse(levelGrid[column, row].Substring(ExitTile.Length), out otherExitGoal)) {
                         levelGrid[column, row] = ExitTile;
                     }
                     
@@ -154,7 +154,7 @@ public class LevelManager : MonoBehaviour
             }
         }
 
-        MapGrid matrix = new MapGrid(tileMatrix);
+        MapGrid map = new MapGrid(tileMatrix);
 
         //INSTANTIATE Tiles
         for (int column = 0; column < numColumns; column++)
@@ -162,13 +162,13 @@ public class LevelManager : MonoBehaviour
             for (int row = 0; row < numRows; row++)
             {
                 Vector3 tilePosition = new Vector3(tileMatrix[column, row].Position.x, 0, tileMatrix[column, row].Position.y);
-                TileScript instance = Instantiate(Resources.Load<TileScript>("Prefabs/"+tileMatrix[column, row].Type.Prefab), tilePosition, Quaternion.identity) as TileScript;
-                instance.transform.parent = transform;
+                TileScript tileScript = Instantiate(Resources.Load<TileScript>("Prefabs/"+tileMatrix[column, row].Type.Prefab), tilePosition, Quaternion.identity) as TileScript;
+                tileScript.transform.parent = transform;
 
-                tileMatrix[column, row].script = instance;
+                tileMatrix[column, row].script = tileScript;
             }
         }
-        GameManager.Instance.map = matrix;
+        GameManager.Instance.map = map;
 
 
 
@@ -195,8 +195,8 @@ public class LevelManager : MonoBehaviour
 
     public void PawnArrivedObjective()
     {
-        savePilgrims++;
-        GameManager.Instance.UpdateSafeCounter(savePilgrims);
+        savedPilgrims++;
+        GameManager.Instance.UpdateSafeCounter(savedPilgrims);
 
         CheckPilgrimsStatus();
     }
@@ -225,7 +225,7 @@ public class LevelManager : MonoBehaviour
             pawn.isGood = se.goodPawn;
             pawn.DarkenShader(!se.goodPawn);
 
-            SpawnedPilgrims++;
+            spawnedPilgrims++;
 
             CheckPilgrimsStatus();
         }
@@ -234,17 +234,17 @@ public class LevelManager : MonoBehaviour
 
     void CheckPilgrimsStatus()
     {
-        int aliveGoodPilgrims = goodPilgrims - killedGoodPilgrims - savePilgrims;
+        int aliveGoodPilgrims = goodPilgrims - killedGoodPilgrims - savedPilgrims;
 
         GameManager.Instance.UpdateAliveCounter(aliveGoodPilgrims);
 
-        if (savePilgrims >= goalSafePilgrims)
+        if (savedPilgrims >= goalSafePilgrims)
         {
             Debug.Log("Level Finished. YAY");
             GameManager.Instance.LevelSucceeded();
 
         }
-        else if(aliveGoodPilgrims + savePilgrims < goalSafePilgrims)
+        else if(aliveGoodPilgrims + savedPilgrims < goalSafePilgrims)
         {
             Debug.Log("You god damn useless shmop");
             GameManager.Instance.LevelFailed();
