@@ -10,17 +10,17 @@ public class SpawnEntry
     public int amount;
     public bool goodPawn;
 
-    public SpawnEntry(Vector2 dir, Vector2 pos, float tim, int amountOfSpawns, float spawnInterval, bool areGood)
+    public SpawnEntry(Vector2 dir, Vector2 pos, float spawnTime, int amountOfSpawns, float spawnInterval, bool areGood)
     {
         Direction = dir;
-        Position = new Vector2(pos.x, pos.y);
-        time = tim;
+        Position = pos;
+        time = spawnTime;
         amount = amountOfSpawns;
         interval = spawnInterval;
         goodPawn = areGood;
     }
 
-    public SpawnEntry(int dir, Vector2 pos, float tim, int amountOfSpawns, float spawnInterval, bool areGood)
+    public SpawnEntry(int dir, Vector2 pos, float spawnTime, int amountOfSpawns, float spawnInterval, bool areGood)
     {
         switch (dir)
         {
@@ -41,8 +41,8 @@ public class SpawnEntry
                 break;
         }
 
-        Position = new Vector3(pos.x, pos.y);
-        time = tim;
+        Position = pos;
+        time = spawnTime;
         amount = amountOfSpawns;
         interval = spawnInterval;
         goodPawn = areGood;
