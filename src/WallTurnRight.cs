@@ -24,7 +24,6 @@ public class WallTurnRight : TileType
 
     public override void PawnStartsTowards(PawnScript pawn)
     {
-        Vector2 direction = Quaternion.AngleAxis(-90, Vector3.forward) * pawn.Direction;
-        pawn.Direction = direction;
+        pawn.Direction = Quaternion.AngleAxis(-90, Vector3.forward) * pawn.Direction;
     }
 }

@@ -28,15 +28,13 @@ public class PawnScript : MonoBehaviour
         }
         set
         {
-            var direction = value;
+            Vector3 forward = Vector3.zero;
 
-            Vector3 vector3 = Vector3.zero;
+            forward.x = value.x;
+            forward.y = 0;
+            forward.z = value.y;
 
-            vector3.x = direction.x;
-            vector3.y = 0;
-            vector3.z = direction.y;
-
-            modelTransform.forward = vector3;
+            modelTransform.forward = forward;
         }
     }
 
