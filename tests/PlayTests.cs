@@ -6,14 +6,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Each job played as a player would: Startup's scene, frames of 0.1 s, clicks on the buttons by their labels.
+// The game played as a player would: Startup's scene, frames of 0.1 s, clicks on the buttons by their labels.
 // Times are seconds after the level was loaded.
-public class JobTests
+public class PlayTests
 {
     GameObject canvas;
     readonly StringWriter heard = new StringWriter();
 
-    public JobTests()
+    public PlayTests()
     {
         Host.Clear();
         canvas = Startup.Load();
